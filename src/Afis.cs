@@ -31,6 +31,21 @@ namespace AFIS {
 		}
 
 		/// <summary>
+		/// Returns a template for each finger image of the request, in order, from one PersonFromImages.
+		/// </summary>
+		public static EnrollResponse Enroll(EnrollRequest enrollRequest) {
+			var fingerprints = PersonFromImages(enrollRequest).Fingerprints;
+			var fingerTemplates = new EnrollResponseFingerTemplate[fingerprints.Count];
+			for (int i = 0; i < fingerprints.Count; i++) {
+				fingerTemplates[i] = new EnrollResponseFingerTemplate {
+					Template = Convert.ToBase64String(fingerprints[i].AsIsoTemplate),
+					Finger = (int)fingerprints[i].Finger
+				};
+			}
+			return new EnrollResponse { FingerTemplates = fingerTemplates };
+		}
+
+		/// <summary>
 		/// Scores the candidate templates of the request, taken as one person, against a single
 		/// fingerprint extracted from the image.
 		/// </summary>

@@ -1,6 +1,5 @@
 using System;
 using SourceAFIS.Simple;
-using Person = SourceAFIS.Simple.Person;
 
 namespace AFIS {
 	/// <summary>

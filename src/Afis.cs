@@ -72,9 +72,9 @@ namespace AFIS {
 		}
 		private static Person PersonFromTemplates(byte[][] templates) {
 			var person = new Person();
-			foreach (var candidateTemplate in templates) {
+			foreach (var template in templates) {
 				var fingerprint = new Fingerprint();
-				fingerprint.AsIsoTemplate = candidateTemplate;
+				fingerprint.AsIsoTemplate = template;
 				person.Fingerprints.Add(fingerprint);
 			}
 			return person;

@@ -17,7 +17,7 @@ namespace AFIS
 				string line = Console.ReadLine();
 				var imageToIsoReq = Json.ImageToIsoRequest(line);
 				byte[] isotpl = Afis.ImageToIso(imageToIsoReq.GetImage());
-				Console.WriteLine(string.Format("ISO:{0}", Convert.ToBase64String(isotpl)));
+				Console.WriteLine("ISO:{0}", Convert.ToBase64String(isotpl));
 			} catch (Exception ex) {
 				Console.WriteLine("EXCEPTION:{0}", ex);
 			}
